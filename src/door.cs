@@ -1,0 +1,28 @@
+using UnityEngine;
+
+[System.Serializable]
+public class door : MonoBehaviour {
+	
+	public door (){
+	}
+	
+	/// <summary>
+	/// Any collider entering or leaving the trigger plays the animation on the object tagged
+	/// SF_Door.
+	/// </summary>
+	public void  OnTriggerEnter ( Collider obj  ){
+		
+		var SF_Door = GameObject.FindWithTag("SF_Door");
+		
+		SF_Door.GetComponent<Animation>().Play("open");
+	}
+	
+	public void  OnTriggerExit ( Collider obj  ){
+		
+		var SF_Door = GameObject.FindWithTag("SF_Door");
+		
+		SF_Door.GetComponent<Animation>().Play("close");
+	}
+	public void Main (){
+	}
+}
