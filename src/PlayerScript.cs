@@ -41,9 +41,8 @@ public class PlayerScript : MonoBehaviour {
 			
 			return;
 		}
-		// Integer division happens before the float assignment, so 100 gives 8, 50 gives 4 and
-		// anything below 13 gives 0.
-		this.light1.GetComponent<Light>().intensity = this.battery * 8 / 100;
+		// The intensity follows the level as a float: 100 gives 8, 98 gives 7.84 and 12 gives 0.96.
+		this.light1.GetComponent<Light>().intensity = this.battery * 8 / 100f;
 	}
 	
 	/// <summary>
@@ -283,8 +282,8 @@ public class PlayerScript : MonoBehaviour {
 	public void  setMessage (object m){
 		this.message = m;
 		this.showMessage = true;
-		// Each message schedules its own hide; an older pending hide can clear a newer message
-		// early.
+		// An older pending hide is cancelled first, so each message stays 4 s.
+		this.CancelInvoke("HideMessage");
 		this.Invoke("HideMessage", 4);
 	}
 	
