@@ -11,7 +11,7 @@ namespace UnityEngine {
 	/// </summary>
 	public static class Engine {
 		public static List<GameObject> objects = new List<GameObject>();
-		internal static List<(MonoBehaviour behaviour, string method, double due, float repeat)> invokes = new List<(MonoBehaviour, string, double, float)>();
+		internal static List<(MonoBehaviour behaviour, string method, double due, float repeat)> invokes = new();
 		internal static List<Object> destroys = new List<Object>();
 		internal static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 		internal static double time;
@@ -149,11 +149,6 @@ namespace UnityEngine {
 
 		public Component GetComponent(string type) {
 			return this.gameObject.GetComponent(type);
-		}
-
-		internal override void Remove() {
-			base.Remove();
-			this.gameObject.components.Remove(this);
 		}
 	}
 
