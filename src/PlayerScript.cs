@@ -31,10 +31,12 @@ public class PlayerScript : MonoBehaviour {
 	
 	/// <summary>
 	/// Called repeatedly once the flashlight is taken: first after 2 s, then every 5 s, draining 2
-	/// points per call.
+	/// points per call until the level is empty.
 	/// </summary>
 	public void  controlBattery (){
-		this.battery -= 2;
+		if (this.battery > 0) {
+			this.battery -= 2;
+		}
 		// Out of range means no flashlight (-1 or below) or a surplus above 100 from batteries;
 		// the light then keeps its last intensity until the level falls back to 100.
 		if (this.battery > 100 || this.battery < 0) {

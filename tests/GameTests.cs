@@ -56,6 +56,10 @@ public class GameTests {
 		Assert.Equal("screen: Battery 98%", Screen("wait 2"));
 		Assert.Equal("screen: Battery 96%", Screen("wait 5"));
 		Assert.Equal(7.68f, Intensity, 4);
+		Player.battery = 2;
+		Assert.Equal("screen: Battery 0%", Screen("wait 10"));
+		Assert.Equal(0, Intensity);
+		Assert.Equal("screen: Got a battery", Screen("click Battery 1"));
 	}
 
 	[Fact]
