@@ -7,8 +7,8 @@ public class StartEnemig : MonoBehaviour {
 	public Transform aparece1;
 	public Transform enemigo;
 	public int probability;
-	private object initProbability;
-	private object initPosition;
+	private int initProbability;
+	private Vector3 initPosition;
 	public bool init = true;
 	public GameObject musicTerrorChucky;
 	public void  Start (){
@@ -38,7 +38,7 @@ public class StartEnemig : MonoBehaviour {
 		if (a <= this.probability && !this.enemigo.gameObject.activeInHierarchy) {
 			// The first appearance at the starting chance always uses aparece; later ones pick
 			// aparece1 about 59% of the time when it is set.
-			if (object.Equals(this.probability, this.initProbability) && this.init || !this.aparece1) {
+			if (this.probability == this.initProbability && this.init || !this.aparece1) {
 				this.enemigo.position = this.aparece.position;
 				this.enemigo.gameObject.SetActive(true);
 			}
@@ -69,14 +69,14 @@ public class StartEnemig : MonoBehaviour {
 			// Once the chance has dropped below 8 and the enemy is gone, a missed roll restores
 			// the starting chance.
 			if (!this.enemigo.gameObject.activeInHierarchy && this.probability < 8) {
-				this.probability = (int)this.initProbability;
+				this.probability = this.initProbability;
 			}
 		}
 	}
 	
 	public void  hideEnemy (){
 		this.enemigo.gameObject.SetActive(false);
-		this.enemigo.position = ((Vector3)this.initPosition);
+		this.enemigo.position = this.initPosition;
 		var enemySound = this.enemigo.GetComponent("AudioSource") as AudioSource;
 		enemySound.Stop();
 		var playerSound = GameObject.FindWithTag("Player").GetComponent("AudioSource") as AudioSource;
