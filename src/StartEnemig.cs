@@ -52,14 +52,11 @@ public class StartEnemig : MonoBehaviour {
 					this.enemigo.gameObject.SetActive(true);
 				}
 			}
-			AudioSource music;
 			if (this.musicTerrorChucky) {
 				
-				music = this.musicTerrorChucky.GetComponent("AudioSource") as AudioSource;
-				music.Play();
+				this.musicTerrorChucky.GetComponent<AudioSource>().Play();
 			}
-			var sound = GameObject.FindWithTag("Player").GetComponent("AudioSource") as AudioSource;
-			sound.Stop();
+			GameObject.FindWithTag("Player").GetComponent<AudioSource>().Stop();
 			// The enemy stays 30 s; its own music replaces the terror music after 5 s.
 			this.Invoke("hideEnemy", 30);
 			this.Invoke("startMusicTerror", 5.0f);
@@ -77,19 +74,15 @@ public class StartEnemig : MonoBehaviour {
 	public void  hideEnemy (){
 		this.enemigo.gameObject.SetActive(false);
 		this.enemigo.position = this.initPosition;
-		var enemySound = this.enemigo.GetComponent("AudioSource") as AudioSource;
-		enemySound.Stop();
-		var playerSound = GameObject.FindWithTag("Player").GetComponent("AudioSource") as AudioSource;
-		playerSound.Play();
+		this.enemigo.GetComponent<AudioSource>().Stop();
+		GameObject.FindWithTag("Player").GetComponent<AudioSource>().Play();
 	}
 	
 	public void  startMusicTerror (){
 		if (this.musicTerrorChucky) {
-			var music = this.musicTerrorChucky.GetComponent("AudioSource") as AudioSource;
-			music.Stop();
+			this.musicTerrorChucky.GetComponent<AudioSource>().Stop();
 		}
-		var enemyMusic = this.enemigo.GetComponent("AudioSource") as AudioSource;
-		enemyMusic.Play();
+		this.enemigo.GetComponent<AudioSource>().Play();
 	}
 	public void Main (){
 	}

@@ -12,16 +12,12 @@ public class door : MonoBehaviour {
 	/// </summary>
 	public void  OnTriggerEnter ( Collider obj  ){
 		
-		var SF_Door = GameObject.FindWithTag("SF_Door");
-		
-		SF_Door.GetComponent<Animation>().Play("open");
+		GameObject.FindWithTag("SF_Door").GetComponent<Animation>().Play("open");
 	}
 	
 	public void  OnTriggerExit ( Collider obj  ){
 		
-		var SF_Door = GameObject.FindWithTag("SF_Door");
-		
-		SF_Door.GetComponent<Animation>().Play("close");
+		GameObject.FindWithTag("SF_Door").GetComponent<Animation>().Play("close");
 	}
 	public void Main (){
 	}

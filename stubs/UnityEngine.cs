@@ -101,10 +101,6 @@ namespace UnityEngine {
 			return this.components.OfType<T>().FirstOrDefault();
 		}
 
-		public Component GetComponent(string type) {
-			return this.components.FirstOrDefault(c => c.GetType().Name == type);
-		}
-
 		public T[] GetComponents<T>() where T : Component {
 			return this.components.OfType<T>().ToArray();
 		}
@@ -145,10 +141,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() where T : Component {
 			return this.gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(string type) {
-			return this.gameObject.GetComponent(type);
 		}
 	}
 
