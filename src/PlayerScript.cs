@@ -197,7 +197,7 @@ public class PlayerScript : MonoBehaviour {
 					var scaleY = hit.collider.gameObject.transform.localScale;
 					scaleY.y = hit.collider.gameObject.transform.localScale.y * 0.2f;
 					hit.collider.gameObject.transform.localScale = scaleY;
-					hit.collider.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+					hit.collider.gameObject.transform.localPosition = Vector3.zero;
 					this.collectObject = hit.collider.gameObject.transform;
 					this.Invoke("DestroyNow", 4f);
 				}
@@ -225,7 +225,7 @@ public class PlayerScript : MonoBehaviour {
 					var scaleY = hit.collider.gameObject.transform.localScale;
 					scaleY.y = hit.collider.gameObject.transform.localScale.y * 0.3f;
 					hit.collider.gameObject.transform.localScale = scaleY;
-					hit.collider.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+					hit.collider.gameObject.transform.localPosition = Vector3.zero;
 					this.collectObject = hit.collider.gameObject.transform;
 					this.Invoke("DestroyNow", 4f);
 				}
@@ -251,7 +251,7 @@ public class PlayerScript : MonoBehaviour {
 					var scaleZ = hit.collider.gameObject.transform.localScale;
 					scaleZ.z = hit.collider.gameObject.transform.localScale.z * 0.5f;
 					hit.collider.gameObject.transform.localScale = scaleZ;
-					hit.collider.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+					hit.collider.gameObject.transform.localPosition = Vector3.zero;
 					this.collectObject = hit.collider.gameObject.transform;
 					this.Invoke("DestroyNow", 4f);
 				}
@@ -273,7 +273,7 @@ public class PlayerScript : MonoBehaviour {
 					var scaleZ = hit.collider.gameObject.transform.localScale;
 					scaleZ.z = hit.collider.gameObject.transform.localScale.z * 0.4f;
 					hit.collider.gameObject.transform.localScale = scaleZ;
-					hit.collider.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+					hit.collider.gameObject.transform.localPosition = Vector3.zero;
 					this.collectObject = hit.collider.gameObject.transform;
 					this.Invoke("DestroyNow", 4f);
 				}
