@@ -83,8 +83,8 @@ public class PlayerScript : MonoBehaviour {
 	/// </summary>
 	public void  destroy (){
 		if (this.collectObject) {
-			foreach (Transform f in this.collectObject) {
-				Object.Destroy(f.gameObject);
+			foreach (Transform child in this.collectObject) {
+				Object.Destroy(child.gameObject);
 			}
 			this.collectObject.DetachChildren();
 			Object.DestroyObject(this.collectObject.gameObject);
@@ -295,13 +295,13 @@ public class PlayerScript : MonoBehaviour {
 	
 	public void  OnGUI (){
 		// The readout is capped at 100 even when pickups push the stored level higher.
-		int battery = this.battery <= 100 ? this.battery : 100;
+		int shownBattery = this.battery <= 100 ? this.battery : 100;
 		if (this.showMessage) {
 			GUI.Box(new Rect((Screen.width * 0.5f) - 60, 25, 180, 25), RuntimeServices.op_Addition( string.Empty,  this.message));
 		}
 		 else {
 			if (this.battery >= 0) {
-				GUI.Box(new Rect((Screen.width * 0.5f) - 60, 25, 120, 25), RuntimeServices.op_Addition(RuntimeServices.op_Addition( "Battery ",  battery ),  "%"));
+				GUI.Box(new Rect((Screen.width * 0.5f) - 60, 25, 120, 25), RuntimeServices.op_Addition(RuntimeServices.op_Addition( "Battery ",  shownBattery ),  "%"));
 			}
 		}
 	}

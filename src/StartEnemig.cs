@@ -32,10 +32,10 @@ public class StartEnemig : MonoBehaviour {
 	}
 	
 	public void  OnTriggerEnter ( Collider other  ){
-		var a = UnityEngine.Random.Range(0, 100);
+		var roll = UnityEngine.Random.Range(0, 100);
 		// Range(0, 100) gives 0 to 99, so a probability of 99 or more always passes, and nothing
 		// happens while the enemy is already active.
-		if (a <= this.probability && !this.enemigo.gameObject.activeInHierarchy) {
+		if (roll <= this.probability && !this.enemigo.gameObject.activeInHierarchy) {
 			// The first appearance at the starting chance always uses aparece; later ones pick
 			// aparece1 about 59% of the time when it is set.
 			if (this.probability == this.initProbability && this.init || !this.aparece1) {
